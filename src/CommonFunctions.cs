@@ -1,0 +1,85 @@
+using Android.Content;
+using Android.Net;
+
+namespace App2
+{
+    class CommonFunctions
+    {
+        /// <summary>
+        /// Handles toolbar menu choices; only action_rate does anything, and every id reports
+        /// handled by returning true.
+        /// </summary>
+        internal static bool OptionsItemSelected(int id,Context context)
+        {
+            if (id == Resource.Id.action_rate)
+            {
+                try
+                {
+                        // The market scheme needs a store app; if starting it throws, the catch
+                        // retries with the web address of the same publisher search.
+                        context.StartActivity(new Intent(Intent.ActionView, Uri.Parse("market://search?q=pub:Sample+Studio")));
+
+                    }
+                catch
+                {
+                        context.StartActivity(new Intent(Intent.ActionView, Uri.Parse("http://play.google.com/store/search?q=pub:Sample+Studio")));
+
+                    }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Adds the category under "type" to the given intent and starts it, except for Exit. The
+        /// returned intent is the same object passed in.
+        /// </summary>
+        internal static Intent NavigationItemSelected(Context context,Intent intent,string id, Android.App.Activity activity)
+        {
+            if (id == "Mountains")
+            {
+                    intent.PutExtra("type", "mountains");
+
+                }
+            else if (id == "Flowers")
+            {
+                        intent.PutExtra("type", "flowers");
+
+            }
+            else if (id == "Water")
+            {
+           
+                        intent.PutExtra("type", "water");
+
+                    }
+            else if (id == "Roads")
+            {
+            
+                        intent.PutExtra("type", "roads");
+
+            }
+            else if (id == "Others")
+                    {
+                            intent.PutExtra("type", "others");
+
+                    }
+            else if (id == "Privacy Policy")
+                    {
+                        // Opens the policy page, but with no else branch the intent below is still
+                        // started too, so the gallery also opens with no "type" extra.
+                        context.StartActivity(new Intent(Intent.ActionView, Uri.Parse("https://apps.example/privacy-policy")));
+                    }
+
+            // A plain if, not part of the chain above: any title other than Exit, including
+            // unknown ones, starts the intent.
+            if (id == "Exit")
+            {
+                    activity.FinishAffinity();
+                }
+            else
+            {
+                    context.StartActivity(intent);
+                }
+            return intent;
+        }
+    }
+}
