@@ -25,8 +25,9 @@ namespace Android.Content.Res
             foreach (var kind in app.GetType(app.GetCustomAttribute<ResourceDesignerAttribute>().FullName).GetNestedTypes())
                 foreach (var field in kind.GetFields())
                 {
-                    ids[kind.Name.ToLower() + "/" + field.Name] = (int)field.GetValue(null);
-                    names[(int)field.GetValue(null)] = kind.Name.ToLower() + "/" + field.Name;
+                    var name = kind.Name.ToLower() + "/" + field.Name;
+                    ids[name] = (int)field.GetValue(null);
+                    names[ids[name]] = name;
                 }
         }
 
