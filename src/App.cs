@@ -93,12 +93,12 @@ namespace App2
             public override void OnBackPressed()
             {
                 Android.Support.V4.Widget.DrawerLayout drawer = FindViewById<Android.Support.V4.Widget.DrawerLayout>(Resource.Id.drawer_layout);
-                // With the default launch mode this starts a new home screen instead of finishing
-                // this one, so this grid stays in the back stack under it.
+                // ClearTop finishes this grid and every screen down to the old home, which a new
+                // home screen replaces.
                 if (drawer.IsDrawerOpen((int)GravityFlags.Start))
                     drawer.CloseDrawer((int)GravityFlags.Start);
                 else
-                    StartActivity(new Intent(this, typeof(ThirdActivity)));
+                    StartActivity(new Intent(this, typeof(ThirdActivity)).AddFlags(ActivityFlags.ClearTop));
             }
 
             public override bool OnCreateOptionsMenu(IMenu menu)
@@ -323,6 +323,10 @@ public class RecyclerAdapter : RecyclerView.Adapter
             // The int resource id is boxed to Java.Lang.Object so Glide loads it as a drawable
             // resource. A non-resource entry yields the default of -1.
             Glide.With(context).Load((Java.Lang.Object)imgs.GetResourceId(position, -1)).Into(vh.image2);
+        }
+        public override void OnDetachedFromRecyclerView(RecyclerView recyclerView)
+        {
+            imgs.Recycle();
         }
         public override int ItemCount
         {

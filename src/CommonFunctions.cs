@@ -30,8 +30,8 @@ namespace App2
         }
 
         /// <summary>
-        /// Adds the category under "type" to the given intent and starts it, except for Exit. The
-        /// returned intent is the same object passed in.
+        /// Adds the category under "type" to the given intent and starts it, except for Exit and
+        /// Privacy Policy. The returned intent is the same object passed in.
         /// </summary>
         internal static Intent NavigationItemSelected(Context context,Intent intent,string id, Android.App.Activity activity)
         {
@@ -64,13 +64,13 @@ namespace App2
                     }
             else if (id == "Privacy Policy")
                     {
-                        // Opens the policy page, but with no else branch the intent below is still
-                        // started too, so the gallery also opens with no "type" extra.
+                        // Opens only the policy page, not the gallery below.
                         context.StartActivity(new Intent(Intent.ActionView, Uri.Parse("https://apps.example/privacy-policy")));
+                        return intent;
                     }
 
-            // A plain if, not part of the chain above: any title other than Exit, including
-            // unknown ones, starts the intent.
+            // A plain if, not part of the chain above: any title that reaches it but Exit,
+            // including unknown ones, starts the intent.
             if (id == "Exit")
             {
                     activity.FinishAffinity();

@@ -22,6 +22,7 @@ namespace App2
     {
         InterstitialAd interstitialAd;
         AdView adView;
+        TypedArray imgs;
         /// <summary>
         /// Builds the toolbar and drawer, starts the first interstitial load, then shows the image
         /// whose index came in the "id2" extra for the category in "type".
@@ -50,7 +51,7 @@ namespace App2
             var imageView = FindViewById<ImageViews.Photo.PhotoView>(Resource.Id.imageView1);
             var menu = actionView.Menu;
             this.MenuInflater.Inflate(Resource.Menu.action, menu);
-            TypedArray imgs = null;
+            imgs = null;
             // Only some of these names match the values CommonFunctions sends. Any unmatched or
             // missing name, including "water" and "others", falls to the water array.
             string name = Intent.GetStringExtra("type");
@@ -325,6 +326,9 @@ namespace App2
         {
             if(adView != null)
             { adView.Destroy(); }
+            if(interstitialAd != null)
+            { interstitialAd.Destroy(); }
+            imgs.Recycle();
             base.OnDestroy();
         }
         protected override void OnSaveInstanceState(Bundle outState)

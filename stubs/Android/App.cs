@@ -91,6 +91,12 @@ namespace Android.Content
         }
     }
 
+    [Flags]
+    public enum ActivityFlags
+    {
+        ClearTop = 67108864
+    }
+
     public class Intent
     {
         public const string ActionView = "android.intent.action.VIEW";
@@ -107,6 +113,7 @@ namespace Android.Content
         internal readonly Dictionary<string, object> Extras = new Dictionary<string, object>();
         readonly List<string> categories = new List<string>();
         string mimeType;
+        internal ActivityFlags Flags;
 
         public Intent(Context packageContext, Type type)
         {
@@ -137,6 +144,12 @@ namespace Android.Content
         {
             Data = data;
             return SetType(type);
+        }
+
+        public Intent AddFlags(ActivityFlags flags)
+        {
+            Flags |= flags;
+            return this;
         }
 
         public Intent AddCategory(string category)

@@ -125,6 +125,10 @@ namespace Android
         {
             if (intent.Component != null)
             {
+                // ClearTop: the app's latest screen of that class and all above it are finished.
+                var old = intent.Flags.HasFlag(ActivityFlags.ClearTop) ? Stack.FindLast(a => a.GetType() == intent.Component) : null;
+                while (old != null && Stack.Contains(old))
+                    Top.Finish();
                 var activity = (Activity)Activator.CreateInstance(intent.Component);
                 activity.Intent = intent;
                 Stack.Add(activity);

@@ -114,5 +114,11 @@ namespace Xamarin.Facebook.Ads
             Listener?.OnInterstitialDisplayed(this);
             return true;
         }
+
+        public void Destroy()
+        {
+            Listener = null;
+            loaded = false;
+        }
     }
 }

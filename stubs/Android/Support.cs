@@ -107,6 +107,10 @@ namespace Android.Support.V7.Widget
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
 
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
+
+            public virtual void OnDetachedFromRecyclerView(RecyclerView recyclerView)
+            {
+            }
         }
 
         public abstract class ViewHolder
@@ -126,6 +130,7 @@ namespace Android.Support.V7.Widget
 
         public void SetAdapter(Adapter adapter)
         {
+            this.adapter?.OnDetachedFromRecyclerView(this);
             this.adapter = adapter;
             LayOut();
         }

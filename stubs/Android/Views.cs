@@ -52,7 +52,7 @@ namespace Android.Content.Res
 
     public class TypedArray
     {
-        readonly List<int> items;
+        List<int> items;
 
         internal TypedArray(List<int> items)
         {
@@ -62,6 +62,9 @@ namespace Android.Content.Res
         public int GetResourceId(int index, int defValue) => index >= 0 && index < items.Count && items[index] != 0 ? items[index] : defValue;
 
         public int Length() => items.Count;
+
+        // Hands the array back; any later call on it fails, as on a device.
+        public void Recycle() => items = null;
     }
 }
 

@@ -111,14 +111,14 @@ namespace App2.Tests
         }
 
         [Fact]
-        public void DrawerPrivacyPolicyOpensThePageAndTheGallery()
+        public void DrawerPrivacyPolicyOpensOnlyThePage()
         {
             device.Tap("card4");
             device.Drawer("Privacy Policy");
             var screen = device.Screen();
-            Assert.StartsWith("== SecondActivity", screen);
-            Assert.Contains("image2: water1", screen);
+            Assert.Contains("image2: flower1", screen);
             Assert.Contains("Browser: https://apps.example/privacy-policy", screen);
+            Assert.Equal(2, device.Stack.Count);
         }
 
         [Fact]
@@ -145,7 +145,7 @@ namespace App2.Tests
             OpenViewer("card2", 0);
             var home = device.Stack[0];
             var gallery = device.Stack[1];
-            foreach (var (screen, next, count) in new[] { ("MainActivity", "SecondActivity", 2), ("SecondActivity", "ThirdActivity", 3), ("ThirdActivity", "(the app is closed)", 0) })
+            foreach (var (screen, next, count) in new[] { ("MainActivity", "SecondActivity", 2), ("SecondActivity", "ThirdActivity", 1), ("ThirdActivity", "(the app is closed)", 0) })
             {
                 device.Drawer(null);
                 device.Back();
@@ -166,8 +166,13 @@ namespace App2.Tests
             device.Row(0);
             Assert.Contains("Interstitial ad", device.Screen());
             Assert.DoesNotContain("Banner ad", device.Screen());
+            var ad = device.Interstitial;
             device.Close();
             Assert.Contains("Banner ad 50 dp: loaded", device.Screen());
+            Assert.Null(device.Interstitial);
+            // A load that completes after the viewer is gone shows nothing on it.
+            device.Back();
+            ad.LoadAd();
             Assert.Null(device.Interstitial);
         }
 
