@@ -72,12 +72,10 @@ namespace App2
                     var itemstype = this.Intent.GetStringExtra("type");
 
                     var recyclerView = FindViewById<RecyclerView>(Resource.Id.recyclerView);
-                    RecyclerView.Adapter adapter2 = new RecyclerAdapter(itemstype, this);
-                    recyclerView.SetAdapter(adapter2);
+                    recyclerView.SetAdapter(new RecyclerAdapter(itemstype, this));
                     // Three columns. The manager is set after the adapter, and rows are laid out
                     // once both are present.
-                    Android.Support.V7.Widget.GridLayoutManager lay1 = new Android.Support.V7.Widget.GridLayoutManager(this, 3);
-                    recyclerView.SetLayoutManager(lay1);
+                    recyclerView.SetLayoutManager(new Android.Support.V7.Widget.GridLayoutManager(this, 3));
 
                 }
                 catch (System.Exception ex)
@@ -120,8 +118,7 @@ namespace App2
             public override bool OnOptionsItemSelected(IMenuItem item)
             {
                 // The return value reports whether CommonFunctions handled the item.
-                bool isclose = CommonFunctions.OptionsItemSelected(item.ItemId, this);
-                return isclose;
+                return CommonFunctions.OptionsItemSelected(item.ItemId, this);
             }
         }
     }
@@ -144,12 +141,12 @@ namespace App2
 
             var navigationView = FindViewById<NavigationView>(Resource.Id.nav_view);
             navigationView.SetNavigationItemSelectedListener(this);
-            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card2).Click += C_Click;
-            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card4).Click += C_Click;
-            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card3).Click += C_Click;
-            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card5).Click += C_Click;
-            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card7).Click += C_Click;
-            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card6).Click += C_Click;
+            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card2).Click += Card_Click;
+            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card4).Click += Card_Click;
+            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card3).Click += Card_Click;
+            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card5).Click += Card_Click;
+            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card7).Click += Card_Click;
+            FindViewById<Android.Support.V7.Widget.CardView>(Resource.Id.card6).Click += Card_Click;
 
 
 
@@ -179,7 +176,7 @@ namespace App2
             }
             base.OnDestroy();
         }
-        private void C_Click(object sender, EventArgs e)
+        private void Card_Click(object sender, EventArgs e)
         {
             Android.Support.V7.Widget.CardView card = sender as Android.Support.V7.Widget.CardView;
 
@@ -246,20 +243,19 @@ namespace App2
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            bool isclose = CommonFunctions.OptionsItemSelected(item.ItemId, this);
-            return isclose;
+            return CommonFunctions.OptionsItemSelected(item.ItemId, this);
         }
     }
     public class RecyclerHolder : RecyclerView.ViewHolder
     {
-        public ImageView image2 { get; private set; }
+        public ImageView image { get; private set; }
 
         public TextView text { get; private set; }
         public TextView type { get; private set; }
 
         public RecyclerHolder(View itemView) : base(itemView)
         {
-           image2 = (ImageView)itemView.FindViewById(Resource.Id.image2);
+           image = (ImageView)itemView.FindViewById(Resource.Id.image2);
             text = (TextView)itemView.FindViewById(Resource.Id.recyclerView_liste);
             type = (TextView)ItemView.FindViewById(Resource.Id.recyclerView_type);
 
@@ -268,10 +264,10 @@ namespace App2
             itemView.Click += (sender, e) =>
              {
                  Context context = itemView.Context;
-                 Intent myIntent2 = new Intent(context, typeof(MainActivity));
-                 myIntent2.PutExtra("id2", text.Text);
-                 myIntent2.PutExtra("type", type.Text);
-                 context.StartActivity(myIntent2);
+                 Intent intent = new Intent(context, typeof(MainActivity));
+                 intent.PutExtra("id2", text.Text);
+                 intent.PutExtra("type", type.Text);
+                 context.StartActivity(intent);
              };
         }
     }
@@ -282,10 +278,10 @@ public class RecyclerAdapter : RecyclerView.Adapter
         private Android.Content.Res.TypedArray imgs;
         Context context;
 
-        public RecyclerAdapter(string type, Context context2)
+        public RecyclerAdapter(string type, Context context)
         {
             itemstype = type;
-            context = context2;
+            this.context = context;
             // Unknown or null types, including "fountain", all end in the final else branch with
             // imgs1.
             if (type == "mountains")
@@ -306,8 +302,7 @@ public class RecyclerAdapter : RecyclerView.Adapter
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.recyclerview_row, parent, false);
 
-            RecyclerHolder vh = new RecyclerHolder(itemView);
-            return vh;
+            return new RecyclerHolder(itemView);
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder viewHolder, int position)
@@ -322,7 +317,7 @@ public class RecyclerAdapter : RecyclerView.Adapter
 
             // The int resource id is boxed to Java.Lang.Object so Glide loads it as a drawable
             // resource. A non-resource entry yields the default of -1.
-            Glide.With(context).Load((Java.Lang.Object)imgs.GetResourceId(position, -1)).Into(vh.image2);
+            Glide.With(context).Load((Java.Lang.Object)imgs.GetResourceId(position, -1)).Into(vh.image);
         }
         public override void OnDetachedFromRecyclerView(RecyclerView recyclerView)
         {

@@ -33,36 +33,36 @@ namespace App2
         /// Adds the category under "type" to the given intent and starts it, except for Exit and
         /// Privacy Policy. The returned intent is the same object passed in.
         /// </summary>
-        internal static Intent NavigationItemSelected(Context context,Intent intent,string id, Android.App.Activity activity)
+        internal static Intent NavigationItemSelected(Context context,Intent intent,string title, Android.App.Activity activity)
         {
-            if (id == "Mountains")
+            if (title == "Mountains")
             {
                     intent.PutExtra("type", "mountains");
 
                 }
-            else if (id == "Flowers")
+            else if (title == "Flowers")
             {
                         intent.PutExtra("type", "flowers");
 
             }
-            else if (id == "Water")
+            else if (title == "Water")
             {
            
                         intent.PutExtra("type", "water");
 
                     }
-            else if (id == "Roads")
+            else if (title == "Roads")
             {
             
                         intent.PutExtra("type", "roads");
 
             }
-            else if (id == "Others")
+            else if (title == "Others")
                     {
                             intent.PutExtra("type", "others");
 
                     }
-            else if (id == "Privacy Policy")
+            else if (title == "Privacy Policy")
                     {
                         // Opens only the policy page, not the gallery below.
                         context.StartActivity(new Intent(Intent.ActionView, Uri.Parse("https://apps.example/privacy-policy")));
@@ -71,7 +71,7 @@ namespace App2
 
             // A plain if, not part of the chain above: any title that reaches it but Exit,
             // including unknown ones, starts the intent.
-            if (id == "Exit")
+            if (title == "Exit")
             {
                     activity.FinishAffinity();
                 }

@@ -79,11 +79,11 @@ namespace App2
             {
                 imgs = this.Resources.ObtainTypedArray(Resource.Array.imageIdsWater);
             }
-            var hfval = FindViewById<TextView>(Resource.Id.labelval);
-            hfval.Text = Intent.GetStringExtra("id2");
+            var label = FindViewById<TextView>(Resource.Id.labelval);
+            label.Text = Intent.GetStringExtra("id2");
             // The label may arrive as "Image#3" or, after paging, as a bare "3"; stripping the
             // prefix parses both. A non-numeric value throws here.
-            int i = System.Convert.ToInt32(hfval.Text.Replace("Image#", ""));
+            int i = System.Convert.ToInt32(label.Text.Replace("Image#", ""));
             Glide.With(this).Load(imgs.GetResourceId(i, -1)).Into(imageView);
             // Counts menu taps for the whole life of the activity and is never reset;
             // CheckInterval uses it.
@@ -93,14 +93,14 @@ namespace App2
                 interval++;
                 // Index is re-read from the label each tap, so the label text is the single source
                 // of the current position.
-                i = System.Convert.ToInt32(hfval.Text.Replace("Image#", ""));
+                i = System.Convert.ToInt32(label.Text.Replace("Image#", ""));
                 if (e.Item.TitleFormatted.ToString() == "Forward")
                 {
                     // Last valid index; with 10 images it is 9, so Forward stops once i reaches 9.
                     int length = imgs.Length() - 1;
                     if (i < length)
                     {
-                        hfval.Text = (i + 1).ToString();
+                        label.Text = (i + 1).ToString();
                         Glide.With(this).Load(imgs.GetResourceId(i + 1, -1)).Into(imageView);
 
                     }
@@ -110,7 +110,7 @@ namespace App2
                     // Back stops at index 0.
                     if (i != 0)
                     {
-                        hfval.Text = (i - 1).ToString();
+                        label.Text = (i - 1).ToString();
                         Glide.With(this).Load(imgs.GetResourceId(i - 1, -1)).Into(imageView);
                     }
                 }
