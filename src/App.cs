@@ -154,7 +154,7 @@ namespace App2
             {
                 // Runtime permission requests only exist from API 23 on. Below that, the
                 // permission is granted at install.
-                if ((int)Build.VERSION.SdkInt >= 23)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
                 {
                     if (CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) != Android.Content.PM.Permission.Granted)
                     {
@@ -317,7 +317,7 @@ public class RecyclerAdapter : RecyclerView.Adapter
 
             // The int resource id is boxed to Java.Lang.Object so Glide loads it as a drawable
             // resource. A non-resource entry yields the default of -1.
-            Glide.With(context).Load((Java.Lang.Object)imgs.GetResourceId(position, -1)).Into(vh.image);
+            Glide.With(context).Load(imgs.GetResourceId(position, -1)).Into(vh.image);
         }
         public override void OnDetachedFromRecyclerView(RecyclerView recyclerView)
         {

@@ -118,7 +118,7 @@ namespace App2
                 {
                     // Makes sure DCIM/Camera exists before the image is inserted into MediaStore.
                     CheckDir();
-                    if ((int)Build.VERSION.SdkInt >= 23)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
                     {
                         if (CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) != Android.Content.PM.Permission.Granted)
                         {
@@ -145,7 +145,7 @@ namespace App2
                 else if (e.Item.TitleFormatted.ToString() == "Set")
                 {
                     CheckDir();
-                    if ((int)Build.VERSION.SdkInt >= 23)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
                     {
                         if (CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) != Android.Content.PM.Permission.Granted)
                         {

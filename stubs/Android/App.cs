@@ -61,11 +61,17 @@ namespace Android.OS
     {
     }
 
+    public enum BuildVersionCodes
+    {
+        M = 23,
+        P = 28
+    }
+
     public static class Build
     {
         public static class VERSION
         {
-            public static readonly int SdkInt = 28;
+            public static readonly BuildVersionCodes SdkInt = BuildVersionCodes.P;
         }
     }
 }
