@@ -9,7 +9,6 @@ using Android.Support.V4.Widget;
 using Android.Support.V4.View;
 using Android.Views;
 using static Android.OS.Environment;
-using Android.Media;
 using Android.Content.Res;
 
 using Android.OS;

@@ -90,11 +90,3 @@ namespace Android.Provider
         }
     }
 }
-
-namespace Android.Media
-{
-    // App.cs imports Android.Media without using a member of it: this keeps the namespace in the stand-in.
-    static class NamespaceAnchor
-    {
-    }
-}
