@@ -6,12 +6,12 @@ using Xunit;
 namespace App2.Tests
 {
     // Each test starts the app on the stand-in device and acts as a user would.
-    public class JobTests
+    public class AppTests
     {
         readonly string storage = Directory.CreateTempSubdirectory().FullName;
         readonly Device device;
 
-        public JobTests()
+        public AppTests()
         {
             System.Environment.SetEnvironmentVariable("EXTERNAL_STORAGE", storage);
             device = new Device(typeof(MainActivity).Assembly);
