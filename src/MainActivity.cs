@@ -51,7 +51,6 @@ namespace App2
             var imageView = FindViewById<ImageViews.Photo.PhotoView>(Resource.Id.imageView1);
             var menu = actionView.Menu;
             this.MenuInflater.Inflate(Resource.Menu.action, menu);
-            imgs = null;
             // Only some of these names match the values CommonFunctions sends. Any unmatched or
             // missing name, including "water" and "others", falls to the water array.
             string name = Intent.GetStringExtra("type");
